@@ -272,10 +272,10 @@ namespace Bralavia.Alarms.Application.BusinessLayer.CustomAlarms
           }
 
           var userType = customerPlayingDto.UserType;
-          // && binds tighter than ||. The player is skipped when processAnonymous is set and the
-          // player is registered (userType non-zero), or when a level limit is set and the level
-          // is not allowed.
-          if (processAnonymous && userType != 0 || levelLimit > 0 && !isLevelAllowed(customerPlayingDto.HolderLevel, levelLimit))
+          // && binds tighter than ||. The player is skipped when anonymous players are not
+          // processed and the player is anonymous (userType zero), or when a level limit is set
+          // and the level is not allowed.
+          if (!processAnonymous && userType == 0 || levelLimit > 0 && !isLevelAllowed(customerPlayingDto.HolderLevel, levelLimit))
           {
             continue;
           }
@@ -488,7 +488,7 @@ namespace Bralavia.Alarms.Application.BusinessLayer.CustomAlarms
           }
 
           // Se actualiza el bitmask
-          if ((oldFlagStatus && newBitmaskAlarm == 0) || (!oldFlagStatus && newBitmaskAlarm != 0))
+          if ((oldFlagStatus && !IsFlagActived(newBitmaskAlarm, flagCustomAlarm)) || (!oldFlagStatus && newBitmaskAlarm != 0))
           {
             result = terminalStatusdbSetValuesFunction(alarmDto.AlarmType, alarmDto.TerminalId, newBitmaskAlarm, alarmId, transaction);
           }
@@ -1101,7 +1101,7 @@ namespace Bralavia.Alarms.Application.BusinessLayer.CustomAlarms
 
       int quantityLimit;
       decimal amountLimit;
-      var periodValue = _managerServices.ParametersServices.AlarmsHighRollerPeriodUnderStudyValue;
+      var periodValue = _managerServices.ParametersServices.AlarmsPlayedWonPeriodUnderStudyValue;
       var periodUnit = _managerServices.ParametersServices.AlarmsPlayedWonPeriodUnderStudyUnit;
       quantityLimit = _managerServices.ParametersServices.AlarmsWonLimitQuantity;
       amountLimit = (decimal)_managerServices.ParametersServices.AlarmsWonLimitAmount;

@@ -6,8 +6,8 @@ using Bralavia.Alarms.Application.DataAccessLayer.Model;
 namespace Bralavia.Alarms.Application.BusinessLayer.Mappers
 {
     /// <summary>
-    /// Converts won alarm records between the data model and the DTO in both directions, copying
-    /// the same seven fields each way.
+    /// Converts won alarm records between the data model and the DTO; the model-to-DTO direction
+    /// copies ten fields, the won figures among them, and the reverse direction seven.
     /// </summary>
     public class WonsMapper : IWonsMapper
     {
@@ -21,6 +21,9 @@ namespace Bralavia.Alarms.Application.BusinessLayer.Mappers
                 return new WonAlarmDto
                 {
                     AlarmType = wonAlarmModel.alarm_type,
+                    WonFlags = wonAlarmModel.won_flags,
+                    WonAmount = wonAlarmModel.won_amount,
+                    WonQuantity = wonAlarmModel.won_quantity,
                     TerminalName = wonAlarmModel.terminal_name,
                     ProviderId = wonAlarmModel.provider_id,
                     TerminalId = wonAlarmModel.terminal_id,

@@ -364,8 +364,8 @@ namespace Bralavia.Alarms.Application.DataAccessLayer.Services
         }
 
         /// <summary>
-        /// When false, sessions with no identified account are presumably excluded; the default is
-        /// false.
+        /// When false, anonymous players (no identified account) are left out of the high-roller
+        /// alarm; the default is false.
         /// </summary>
         public bool AlarmsHighRollerProcessAnonymous
         {
