@@ -397,7 +397,8 @@ namespace SqlServerStandIn
                     var textMaxLength = ReadUInt16();
                     ReadBytes(5);
                     var encoding = type == 0xE7 || type == 0xEF ? Encoding.Unicode : Encoding.Latin1;
-                    parameter.Type = NpgsqlDbType.Text;
+                    // Sent untyped, so PostgreSQL converts the text where the statement wants another type, as SQL Server does.
+                    parameter.Type = NpgsqlDbType.Unknown;
                     var textBytes = textMaxLength == 0xFFFF ? ReadPartiallyLengthPrefixed() : ReadShortPrefixed();
                     parameter.Value = textBytes == null ? null : encoding.GetString(textBytes);
                     break;

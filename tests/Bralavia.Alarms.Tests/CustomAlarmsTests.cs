@@ -1,0 +1,178 @@
+using System;
+using System.Collections.Generic;
+using Bralavia.Alarms.Application.BusinessLayer.CustomAlarms.Dtos;
+using Bralavia.Alarms.Application.Controllers;
+using Bralavia.Constants.Legacy;
+using WSI.Common;
+using Xunit;
+
+namespace Bralavia.Alarms.Tests
+{
+    public class CustomAlarmsTests
+    {
+        private const int TerminalId = 7;
+        private const string Group = "Alarms";
+
+        private static bool Run(Host host, CustomAlarmsTypes type, IEnumerable<CustomerPlayerDto>? players = null, Func<int, int, bool>? isLevelAllowed = null)
+        {
+            var customAlarmDto = new CustomAlarmDto { TerminalId = TerminalId, AlarmType = type, CustomerPlayerDto = players! };
+            return new CustomAlarmsController(host).CustomAlarmsBusinessLogic.ConditionalRegister(
+                customAlarmDto, host.Register, host.Notify, isLevelAllowed ?? ((level, limit) => true), host.SetFlags, host.Transaction);
+        }
+
+        private static void Meters(Host host, long played, long won)
+        {
+            host.Sql("INSERT INTO TERMINAL_SAS_METERS_HISTORY (TSMH_TERMINAL_ID, TSMH_METER_CODE, TSMH_TYPE, TSMH_DATETIME, TSMH_METER_INCREMENT) VALUES (@p0, 0, 1, @p1, @p2), (@p0, 1, 1, @p1, @p3)",
+                TerminalId, DateTime.Now.AddMinutes(-20), played, won);
+        }
+
+        private static void Handpays(Host host, HANDPAY_TYPE type, int quantity, decimal amount)
+        {
+            for (var index = 0; index < quantity; index++)
+            {
+                host.Sql("INSERT INTO HANDPAYS (HP_TERMINAL_ID, HP_TYPE, HP_DATETIME, HP_AMOUNT) VALUES (@p0, @p1, @p2, @p3)",
+                    TerminalId, (int)type, DateTime.Now.AddMinutes(-10 - index), amount / quantity);
+            }
+        }
+
+        private static void PlaySession(Host host, int count, decimal amount, DateTime finished)
+        {
+            host.Sql("INSERT INTO PLAY_SESSIONS (PS_TERMINAL_ID, PS_FINISHED, PS_PLAYED_AMOUNT, PS_PLAYED_COUNT, PS_WON_AMOUNT, PS_WON_COUNT) VALUES (@p0, @p1, @p2, @p3, @p2, @p3)",
+                TerminalId, finished, amount, count);
+        }
+
+        private static CustomerPlayerDto Player(long accountId, int userType = 1, decimal averageBet = 80, decimal played = 500, int level = 2)
+        {
+            return new CustomerPlayerDto
+            {
+                AccountId = accountId, UserType = userType, AverageBet = averageBet, PlayedAmount = played, HolderLevel = level,
+                TerminalId = TerminalId, TerminalName = "T7", ProviderId = "PROV", PsStarted = DateTime.Now.AddMinutes(-40)
+            };
+        }
+
+        #region Jobs
+
+        [Fact]
+        public void PayoutOutsideTheBandRegistersOnce()
+        {
+            using var host = new Host((Group, "Payout.Enabled", 1), (Group, "Payout.PeriodUnderStudy.Unit", 2), (Group, "Counterfeit.PeriodUnderStudy.Value", 8),
+                (Group, "Payout.Limit.Upper", 2), (Group, "Payout.Limit.Lower", 2), ("PlayerTracking", "TerminalDefaultPayout", 90));
+            host.Terminal(TerminalId);
+            Meters(host, 100000, 98000);
+
+            Assert.True(Run(host, CustomAlarmsTypes.PAYOUT));
+
+            var alarm = Assert.Single(host.Alarms);
+            Assert.Equal((long)AlarmCode.PayoutBelowLimitAnySrorigen, alarm.Code);
+            Assert.Equal(TerminalId, alarm.TerminalId);
+            Assert.Equal("PROV - T7", alarm.SourceName);
+            Assert.Equal("Payout of 98.00% in the last 8 hours", alarm.Text);
+            Assert.Equal((CustomAlarmsTypes.PAYOUT, TerminalId, (int)TerminalStatusFlags.FLAG_CUSTOM_PAYOUT), Assert.Single(host.Flags));
+        }
+
+        [Fact]
+        public void JackpotAmountOverTheLimitRegisters()
+        {
+            using var host = new Host((Group, "Jackpot.Enabled", 1), (Group, "Jackpot.PeriodUnderStudy.Unit", 2), (Group, "Jackpot.PeriodUnderStudy.Value", 4),
+                (Group, "Jackpot.Limit.Amount", 500), (Group, "Jackpot.Limit.Quantity", 3), (Group, "Jackpot.Limit.LogicalOperator", 0));
+            host.Terminal(TerminalId, jackpotFlags: (int)TerminalStatusFlags.FLAG_CUSTOM_CANCELED_CREDIT);
+            Handpays(host, HANDPAY_TYPE.JACKPOT, 2, 600);
+            Handpays(host, HANDPAY_TYPE.CANCELLED_CREDITS, 1, 5000);
+
+            Assert.True(Run(host, CustomAlarmsTypes.JACKPOT));
+
+            var alarm = Assert.Single(host.Alarms);
+            Assert.Equal((long)AlarmCode.JackpotOverLimitAnySrorigen, alarm.Code);
+            Assert.Equal("Jackpots of $600.00 in the last 4 hours", alarm.Text);
+            Assert.Equal(0x06, Assert.Single(host.Flags).Bitmask);
+        }
+
+        [Fact]
+        public void CanceledCreditAmountOverTheLimitRegisters()
+        {
+            using var host = new Host((Group, "CanceledCredit.Enabled", 1), (Group, "CanceledCredit.PeriodUnderStudy.Unit", 1), (Group, "CanceledCredit.PeriodUnderStudy.Value", 30),
+                (Group, "CanceledCredit.Limit.Amount", 100), (Group, "CanceledCredit.Limit.Quantity", 3), (Group, "CanceledCredit.Limit.LogicalOperator", 0));
+            host.Terminal(TerminalId);
+            Handpays(host, HANDPAY_TYPE.CANCELLED_CREDITS, 1, 250);
+            Handpays(host, HANDPAY_TYPE.JACKPOT, 1, 9000);
+
+            Assert.True(Run(host, CustomAlarmsTypes.CANCELED_CREDIT));
+
+            var alarm = Assert.Single(host.Alarms);
+            Assert.Equal((long)AlarmCode.CanceledCreditOverLimitAnySrorigen, alarm.Code);
+            Assert.Equal("Canceled credits of $250.00 in the last 30 minutes", alarm.Text);
+            Assert.Equal((CustomAlarmsTypes.CANCELED_CREDIT, TerminalId, (int)TerminalStatusFlags.FLAG_CUSTOM_CANCELED_CREDIT), Assert.Single(host.Flags));
+        }
+
+        [Fact]
+        public void CounterfeitBillsReachingTheLimitRegister()
+        {
+            using var host = new Host((Group, "Counterfeit.Enabled", 1), (Group, "Counterfeit.PeriodUnderStudy.Unit", 2), (Group, "Counterfeit.PeriodUnderStudy.Value", 8),
+                (Group, "Counterfeit.Limit.Quantity", 2));
+            host.Terminal(TerminalId);
+            foreach (var minutesAgo in new[] { 5, 60, 60 * 9 })
+            {
+                host.Sql("INSERT INTO ALARMS (AL_SOURCE_CODE, AL_SOURCE_ID, AL_ALARM_CODE, AL_SEVERITY, AL_REPORTED, AL_DATETIME) VALUES (5, @p0, 65580, 1, @p1, @p1)",
+                    TerminalId, DateTime.Now.AddMinutes(-minutesAgo));
+            }
+
+            Assert.True(Run(host, CustomAlarmsTypes.COUNTERFEIT));
+
+            var alarm = Assert.Single(host.Alarms);
+            Assert.Equal((long)AlarmCode.CounterfeitBillInserted, alarm.Code);
+            Assert.Equal("2 counterfeit bills in the last 8 hours", alarm.Text);
+            Assert.Equal((CustomAlarmsTypes.COUNTERFEIT, TerminalId, (int)TerminalStatusFlags.FLAG_CUSTOM_COUNTERFEIT), Assert.Single(host.Flags));
+        }
+
+        [Fact]
+        public void PlayedAmountOverTheLimitRegisters()
+        {
+            using var host = new Host((Group, "Played.Enabled", 1), (Group, "PlayedWon.PeriodUnderStudy.Unit", 2), (Group, "PlayedWon.PeriodUnderStudy.Value", 3),
+                (Group, "Played.Limit.Amount", 1000), (Group, "Played.Limit.Quantity", 100), (Group, "Played.Limit.LogicalOperator", 0));
+            host.Terminal(TerminalId);
+            PlaySession(host, 30, 900, DateTime.Now.AddMinutes(-10));
+            PlaySession(host, 20, 600, DateTime.Now.AddHours(-2));
+            PlaySession(host, 20, 5000, DateTime.Now.AddHours(-4));
+
+            Assert.True(Run(host, CustomAlarmsTypes.PLAYED));
+
+            var alarm = Assert.Single(host.Alarms);
+            Assert.Equal((long)AlarmCode.PlayedOverLimitAnySrorigen, alarm.Code);
+            Assert.Equal("Played $1,500.00 in the last 3 hours", alarm.Text);
+            Assert.Equal((CustomAlarmsTypes.PLAYED, TerminalId, (int)TerminalStatusFlags.FLAG_CUSTOM_PLAYED), Assert.Single(host.Flags));
+        }
+
+        [Fact]
+        public void WonAmountOverTheLimitRegistersWithThePlayedWonPeriod()
+        {
+            using var host = new Host((Group, "Won.Enabled", 1), (Group, "PlayedWon.PeriodUnderStudy.Unit", 2), (Group, "PlayedWon.PeriodUnderStudy.Value", 3),
+                (Group, "HighRoller.PeriodUnderStudy.Value", 45), (Group, "Won.Limit.Amount", 800), (Group, "Won.Limit.Quantity", 100), (Group, "Won.Limit.LogicalOperator", 0));
+            host.Terminal(TerminalId, playedWonFlags: (int)TerminalStatusFlags.FLAG_CUSTOM_PLAYED);
+            PlaySession(host, 4, 900, DateTime.Now.AddMinutes(-10));
+
+            Assert.True(Run(host, CustomAlarmsTypes.WON));
+
+            var alarm = Assert.Single(host.Alarms);
+            Assert.Equal((long)AlarmCode.WonOverLimitAnySrorigen, alarm.Code);
+            Assert.Equal("Won $900.00 in the last 3 hours", alarm.Text);
+            Assert.Equal(0x30, Assert.Single(host.Flags).Bitmask);
+        }
+
+        [Fact]
+        public void HighRollerRegistersNotifiesAndFlags()
+        {
+            using var host = new Host((Group, "HighRoller.Enabled", 1), (Group, "HighRoller.PeriodUnderStudy.Value", 30), (Group, "HighRoller.Limit.BetAverage", 50));
+
+            Assert.True(Run(host, CustomAlarmsTypes.HIGHROLLER, new[] { Player(1001), Player(1002, averageBet: 20) }));
+
+            var alarm = Assert.Single(host.Alarms);
+            Assert.Equal((long)AlarmCode.HighRollerPlayerInMachine, alarm.Code);
+            Assert.Equal(1001L, alarm.AccountId);
+            Assert.Equal("High roller: average bet $80.00 in the last 30 minutes", alarm.Text);
+            Assert.Equal((AlarmCode.HighRollerPlayerInMachine, TerminalId, 1001L), Assert.Single(host.Notifications));
+            Assert.Equal((CustomAlarmsTypes.HIGHROLLER, TerminalId, (int)TerminalStatusFlags.FLAG_CUSTOM_HIGH_ROLLER), Assert.Single(host.Flags));
+        }
+
+        #endregion
+    }
+}
