@@ -37,7 +37,7 @@ namespace WSI.Common
 
         public override string ToString()
         {
-            return "$" + _amount.ToString("N2", CultureInfo.InvariantCulture);
+            return (_amount < 0 ? "-$" : "$") + Math.Abs(_amount).ToString("N2", CultureInfo.InvariantCulture);
         }
     }
 
