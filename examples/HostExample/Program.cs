@@ -1,6 +1,6 @@
 // Does the host program's part: sets the database connection, creates the three controllers with a
 // console logger and, in one transaction, runs the terminal alarms and the gaming-table checks for
-// the terminal, account and cashier session given: HostExample TERMINAL_ID ACCOUNT_ID CASHIER_SESSION_ID.
+// the terminal, account and cashier session given, and the account's birthday alarm: HostExample TERMINAL_ID ACCOUNT_ID CASHIER_SESSION_ID.
 // Setting STANDIN_CONNECTION: the SqlClient connection string (default the stand-in on 127.0.0.1:14330).
 using System;
 using System.Data;
@@ -29,6 +29,7 @@ namespace HostExample
             var cashierSessionId = long.Parse(args[2]);
             WGDB.ConnectionString = Environment.GetEnvironmentVariable("STANDIN_CONNECTION") ?? "Server=127.0.0.1,14330;User ID=host;Password=host;Encrypt=false";
             var logger = new ConsoleLogger();
+            var alarms = new AlarmsController(logger).AlarmsBusinessLogic;
             var customAlarms = new CustomAlarmsController(logger).CustomAlarmsBusinessLogic;
             var gamingTableAlarms = new GamingTableAlarmsController(logger).GamingTableAlarmsBusinessLogic;
 
@@ -64,6 +65,7 @@ namespace HostExample
                     Console.WriteLine("session loss: " + gamingTableAlarms.CheckForAlarmSessionLossFor(session, exchange, transaction).DataOut);
                     var purchases = gamingTableAlarms.HasCustomerChipsPurchases(accountId, transaction).DataOut;
                     Console.WriteLine($"chips bought today: {purchases.HasCustomerChipsPurchases}, minutes ago: {purchases.MinutesFromLastChipsSale}");
+                    Console.WriteLine("birthday alarm: " + alarms.GetBirthDayAlarm(accountId, transaction).DataOut);
                     transaction.Commit();
                 }
             }
