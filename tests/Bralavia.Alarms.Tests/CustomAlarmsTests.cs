@@ -20,10 +20,10 @@ namespace Bralavia.Alarms.Tests
                 customAlarmDto, host.Register, host.Notify, isLevelAllowed ?? ((level, limit) => true), host.SetFlags, host.Transaction);
         }
 
-        private static void Meters(Host host, long played, long won)
+        private static void Meters(Host host, long played, long won, int terminalId = TerminalId)
         {
             host.Sql("INSERT INTO TERMINAL_SAS_METERS_HISTORY (TSMH_TERMINAL_ID, TSMH_METER_CODE, TSMH_TYPE, TSMH_DATETIME, TSMH_METER_INCREMENT) VALUES (@p0, 0, 1, @p1, @p2), (@p0, 1, 1, @p1, @p3)",
-                TerminalId, DateTime.Now.AddMinutes(-20), played, won);
+                terminalId, DateTime.Now.AddMinutes(-20), played, won);
         }
 
         private static void Handpays(Host host, HANDPAY_TYPE type, int quantity, decimal amount)
@@ -230,10 +230,12 @@ namespace Bralavia.Alarms.Tests
                 (Group, "Payout.Limit.Upper", 2), (Group, "Payout.Limit.Lower", 2), ("PlayerTracking", "TerminalDefaultPayout", 90));
             host.Terminal(TerminalId, theoreticalPayout: (decimal?)theoreticalPayout);
             Meters(host, played, won);
+            host.Terminal(TerminalId + 1);
+            Meters(host, 100000, 50000, TerminalId + 1);
 
             Assert.Equal(alarm, Run(host, CustomAlarmsTypes.PAYOUT));
 
-            Assert.Equal(alarm ? 1 : 0, host.Alarms.Count);
+            Assert.Equal(alarm ? new[] { "PROV - T7" } : new string[0], host.Alarms.ConvertAll(registered => registered.SourceName));
             Assert.Equal(alarm ? 1 : 0, host.Flags.Count);
         }
 

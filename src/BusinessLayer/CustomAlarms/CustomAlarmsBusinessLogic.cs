@@ -68,8 +68,6 @@ namespace Bralavia.Alarms.Application.BusinessLayer.CustomAlarms
             if (_managerServices.ParametersServices.AlarmsPayoutEnabled)
             {
               var payoutAlarmDtos = _customAlarmsBusinessLogicMappers.PayoutsMapper.Map(_customAlarmsDao.GetPayoutAlarm(customAlarmDto.TerminalId, transaction));
-              // result is overwritten on each pass, so only the last terminal row decides the
-              // return value.
               foreach (var alarmDto in ConditionalRegisterTypePayout(payoutAlarmDtos))
               {
                 // The builders do not set TerminalId, so it is copied from the request before

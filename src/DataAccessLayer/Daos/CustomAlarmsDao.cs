@@ -38,8 +38,8 @@ namespace Bralavia.Alarms.Application.DataAccessLayer.Daos
     }
 
     /// <summary>
-    /// Returns payout figures per terminal. Any failure, including a null transaction, is logged
-    /// and an empty or partial list is returned instead of an exception.
+    /// Returns the payout figures of the requested terminal. Any failure, including a null
+    /// transaction, is logged and an empty list is returned instead of an exception.
     /// </summary>
     public IEnumerable<PayoutAlarm> GetPayoutAlarm(int terminalId, IDbTransaction transaction)
     {
@@ -87,8 +87,8 @@ namespace Bralavia.Alarms.Application.DataAccessLayer.Daos
         sql.AppendLine("          ) AS A3 ON A3.TERMINAL_ID = TE_TERMINAL_ID                                   ");
         sql.AppendLine("   GROUP BY TS_PLAYED_WON_FLAGS, TE_NAME, TE_PROVIDER_ID, TS_TERMINAL_ID               ");
 
-        // @pTerminalId is bound but the query never filters on it, so the result holds one row per
-        // terminal in TERMINALS rather than one for the requested terminal.
+        // The query returns one row per terminal in TERMINALS; only the requested terminal's row
+        // is kept below.
         var parameters = new Dictionary<string, object>()
         {
           { ParameterTerminalId, terminalId},
@@ -114,7 +114,10 @@ namespace Bralavia.Alarms.Application.DataAccessLayer.Daos
               payout_won = row[5] == DBNull.Value ? (decimal)0 : (decimal)row[5],
               terminal_id = row[6] == DBNull.Value ? (int)0 : (int)row[6]
             };
-            payoutAlarms.Add(a);
+            if (a.terminal_id == terminalId)
+            {
+              payoutAlarms.Add(a);
+            }
           }
         }
       }
