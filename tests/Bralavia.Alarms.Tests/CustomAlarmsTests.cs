@@ -20,10 +20,10 @@ namespace Bralavia.Alarms.Tests
                 customAlarmDto, host.Register, host.Notify, isLevelAllowed ?? ((level, limit) => true), host.SetFlags, host.Transaction);
         }
 
-        private static void Meters(Host host, long played, long won, int terminalId = TerminalId)
+        private static void Meters(Host host, long played, long won, int terminalId = TerminalId, int minutesAgo = 20)
         {
             host.Sql("INSERT INTO TERMINAL_SAS_METERS_HISTORY (TSMH_TERMINAL_ID, TSMH_METER_CODE, TSMH_TYPE, TSMH_DATETIME, TSMH_METER_INCREMENT) VALUES (@p0, 0, 1, @p1, @p2), (@p0, 1, 1, @p1, @p3)",
-                terminalId, DateTime.Now.AddMinutes(-20), played, won);
+                terminalId, DateTime.Now.AddMinutes(-minutesAgo), played, won);
         }
 
         private static void Handpays(Host host, HANDPAY_TYPE type, int quantity, decimal amount)
@@ -55,10 +55,11 @@ namespace Bralavia.Alarms.Tests
         [Fact]
         public void PayoutOutsideTheBandRegistersOnce()
         {
-            using var host = new Host((Group, "Payout.Enabled", 1), (Group, "Payout.PeriodUnderStudy.Unit", 2), (Group, "Counterfeit.PeriodUnderStudy.Value", 8),
-                (Group, "Payout.Limit.Upper", 2), (Group, "Payout.Limit.Lower", 2), ("PlayerTracking", "TerminalDefaultPayout", 90));
+            using var host = new Host((Group, "Payout.Enabled", 1), (Group, "Payout.PeriodUnderStudy.Unit", 1), (Group, "Payout.PeriodUnderStudy.Value", 30),
+                (Group, "Counterfeit.PeriodUnderStudy.Value", 8), (Group, "Payout.Limit.Upper", 2), (Group, "Payout.Limit.Lower", 2), ("PlayerTracking", "TerminalDefaultPayout", 90));
             host.Terminal(TerminalId);
             Meters(host, 100000, 98000);
+            Meters(host, 100000, 50000, minutesAgo: 180);
 
             Assert.True(Run(host, CustomAlarmsTypes.PAYOUT));
 
@@ -66,7 +67,7 @@ namespace Bralavia.Alarms.Tests
             Assert.Equal((long)AlarmCode.PayoutBelowLimitAnySrorigen, alarm.Code);
             Assert.Equal(TerminalId, alarm.TerminalId);
             Assert.Equal("PROV - T7", alarm.SourceName);
-            Assert.Equal("Payout of 98.00% in the last 8 hours", alarm.Text);
+            Assert.Equal("Payout of 98.00% in the last 30 minutes", alarm.Text);
             Assert.Equal((CustomAlarmsTypes.PAYOUT, TerminalId, (int)TerminalStatusFlags.FLAG_CUSTOM_PAYOUT), Assert.Single(host.Flags));
         }
 
@@ -226,7 +227,7 @@ namespace Bralavia.Alarms.Tests
         [InlineData(0, 5000, null, false)]
         public void PayoutAlarmsOutsideTheTheoreticalBandOnly(long played, long won, double? theoreticalPayout, bool alarm)
         {
-            using var host = new Host((Group, "Payout.Enabled", 1), (Group, "Payout.PeriodUnderStudy.Unit", 2), (Group, "Counterfeit.PeriodUnderStudy.Value", 8),
+            using var host = new Host((Group, "Payout.Enabled", 1), (Group, "Payout.PeriodUnderStudy.Unit", 2), (Group, "Payout.PeriodUnderStudy.Value", 8),
                 (Group, "Payout.Limit.Upper", 2), (Group, "Payout.Limit.Lower", 2), ("PlayerTracking", "TerminalDefaultPayout", 90));
             host.Terminal(TerminalId, theoreticalPayout: (decimal?)theoreticalPayout);
             Meters(host, played, won);
@@ -242,7 +243,7 @@ namespace Bralavia.Alarms.Tests
         [Fact]
         public void FlagEdgeRegistersOnceAndClearsWhenTheConditionEnds()
         {
-            using var host = new Host((Group, "Payout.Enabled", 1), (Group, "Payout.PeriodUnderStudy.Unit", 2), (Group, "Counterfeit.PeriodUnderStudy.Value", 8),
+            using var host = new Host((Group, "Payout.Enabled", 1), (Group, "Payout.PeriodUnderStudy.Unit", 2), (Group, "Payout.PeriodUnderStudy.Value", 8),
                 (Group, "Payout.Limit.Upper", 2), (Group, "Payout.Limit.Lower", 2), ("PlayerTracking", "TerminalDefaultPayout", 90));
             var played = (int)TerminalStatusFlags.FLAG_CUSTOM_PLAYED;
             host.Terminal(TerminalId, playedWonFlags: played);

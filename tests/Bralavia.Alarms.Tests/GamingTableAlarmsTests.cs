@@ -56,19 +56,23 @@ namespace Bralavia.Alarms.Tests
             Assert.True(response.Success);
             Assert.Equal(-100m + 1000 + 30 + 100, (decimal)response.DataOut);
             calls.Sort();
-            Assert.Equal(new[] { "MXN>MXN", "MXN>MXN", "USD>MXN" }, calls);
+            Assert.Equal(new[] { "MXN>MXN", "USD>MXN" }, calls);
         }
 
         [Fact]
         public void SessionLossSumsOneSessionInRegionalCurrency()
         {
             using var host = NewHost(("RegionalOptions", "CurrencyISOCode", "MXN"));
+            Movement(host, 14, CASHIER_MOVEMENT.CASH_CLOSING_SHORT, -10, null);
+            var calls = new List<string>();
 
             var response = new GamingTableAlarmsController(host).GamingTableAlarmsBusinessLogic.CheckForAlarmSessionLossFor(
-                new CashierSessionInfoDto { TerminalId = CashierId, CashierSessionId = 14 }, Exchange(new List<string>()), host.Transaction);
+                new CashierSessionInfoDto { TerminalId = CashierId, CashierSessionId = 14 }, Exchange(calls), host.Transaction);
 
             Assert.True(response.Success);
-            Assert.Equal(30m + 100, (decimal)response.DataOut);
+            Assert.Equal(30m - 10 + 100, (decimal)response.DataOut);
+            calls.Sort();
+            Assert.Equal(new[] { "MXN>MXN", "USD>MXN" }, calls);
         }
 
         [Fact]

@@ -1264,7 +1264,7 @@ namespace Bralavia.Alarms.Application.BusinessLayer.CustomAlarms
       var payoutLimitLower = _managerServices.ParametersServices.AlarmsPayoutLimitLower;
 
       var periodUnit = _managerServices.ParametersServices.AlarmsPayoutPeriodUnderStudyUnit;
-      var periodValue = _managerServices.ParametersServices.AlarmsCounterfeitPeriodUnderStudyValue;
+      var periodValue = _managerServices.ParametersServices.AlarmsPayoutPeriodUnderStudyValue;
 
       if (dtos != null)
       {

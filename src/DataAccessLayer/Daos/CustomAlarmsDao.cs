@@ -52,7 +52,7 @@ namespace Bralavia.Alarms.Application.DataAccessLayer.Daos
           throw new Exception("CustomAlarmsDao.GetPayoutAlarm -> 'transaction is null' ");
         }
         var payouUnit = _paramatersServices.AlarmsPayoutPeriodUnderStudyUnit;
-        var payoutValue = _paramatersServices.AlarmsCounterfeitPeriodUnderStudyValue;
+        var payoutValue = _paramatersServices.AlarmsPayoutPeriodUnderStudyValue;
 
         StringBuilder sql = new StringBuilder();
         sql.AppendLine("     SELECT   ISNULL(TS_PLAYED_WON_FLAGS,0) AS PLAYED_WON_FLAGS                        ");
@@ -79,13 +79,11 @@ namespace Bralavia.Alarms.Application.DataAccessLayer.Daos
         sql.AppendLine("              FROM   TERMINAL_SAS_METERS_HISTORY                                       ");
         sql.AppendLine("             WHERE   TSMH_METER_CODE IN (0,1)                                          ");
         sql.AppendLine("               AND   TSMH_TYPE = @pTsmhType                                            ");
-        // The window here is always measured in hours, and @pInterval is filled from the
-        // counterfeit period value, not from the payout unit read above; a caller changing the
-        // payout settings will see no effect on this window.
-        sql.AppendLine("               AND   TSMH_DATETIME > DATEADD(HOUR, -@pInterval, GETDATE())             ");
+        sql.AppendLine("               AND   TSMH_DATETIME > DATEADD(UNIT, -@pInterval, GETDATE())             ");
         sql.AppendLine("          GROUP BY   TSMH_TERMINAL_ID                                                  ");
         sql.AppendLine("          ) AS A3 ON A3.TERMINAL_ID = TE_TERMINAL_ID                                   ");
         sql.AppendLine("   GROUP BY TS_PLAYED_WON_FLAGS, TE_NAME, TE_PROVIDER_ID, TS_TERMINAL_ID               ");
+        sql.Replace("UNIT", _resourceServices.GetPeriodUnitString(payouUnit));
 
         // The query returns one row per terminal in TERMINALS; only the requested terminal's row
         // is kept below.
@@ -340,7 +338,6 @@ namespace Bralavia.Alarms.Application.DataAccessLayer.Daos
 
     /// <summary>
     /// Sums played amount and count from play sessions that finished inside the configured period.
-    /// The returned object does not have terminal_id set, unlike the other single-terminal readers.
     /// </summary>
     public PlayedAlarm GetPlayedAlarm(int terminalId, IDbTransaction transaction)
     {
@@ -383,6 +380,7 @@ namespace Bralavia.Alarms.Application.DataAccessLayer.Daos
             {
               playedAlarm = new PlayedAlarm()
               {
+                terminal_id = terminalId,
                 played_flags = reader.IsDBNull(0) ? 0 : reader.GetInt32(0),
                 terminal_name = reader.IsDBNull(1) ? "" : reader.GetString(1),
                 provider_id = reader.IsDBNull(2) ? "" : reader.GetString(2),
@@ -403,8 +401,7 @@ namespace Bralavia.Alarms.Application.DataAccessLayer.Daos
 
     /// <summary>
     /// Mirror of GetPlayedAlarm for won amounts and counts, using the same played/won period
-    /// settings. Failures here are written only as a trace of the message rather than through the
-    /// exception logger.
+    /// settings.
     /// </summary>
     public WonAlarm GetWonAlarm(int terminalId, IDbTransaction transaction)
     {
@@ -457,7 +454,7 @@ namespace Bralavia.Alarms.Application.DataAccessLayer.Daos
       }
       catch (Exception e)
       {
-        _logger.Trace(e.Message);
+        _logger.Exception(e);
       }
       _logger.Trace("Leave CustomAlarmsDao.GetWonAlarm(). Return: '" + (wonAlarm == null ? "" : wonAlarm.ToString()) + "'.");
       return wonAlarm;

@@ -59,7 +59,7 @@ namespace Bralavia.Alarms.Application.DataAccessLayer.Daos
             // Colour chips carry no currency value, so they are kept out of the money totals.
             query.AppendLine("      AND   CM_CAGE_CURRENCY_TYPE NOT IN (@pColorChips)                                ");
             query.AppendLine(" GROUP BY   CM_CAGE_CURRENCY_TYPE                                                      ");
-            query.AppendLine("          , CM_CURRENCY_ISO_CODE                                                       ");
+            query.AppendLine("          , ISNULL(CM_CURRENCY_ISO_CODE, @pRegionalIsoCode)                            ");
 
             // The terminal id is bound as the cashier id, so both must share the same numbering.
             IDictionary<string, object> parameters = new Dictionary<string, object>
@@ -91,9 +91,7 @@ namespace Bralavia.Alarms.Application.DataAccessLayer.Daos
                           $"regionalCurrencyIsoCode: {regionalCurrencyIsoCode})");
             var query = new StringBuilder();
             query.AppendLine("   SELECT   CM_CAGE_CURRENCY_TYPE                                                ");
-            // A movement without an ISO code is reported under the regional currency, yet grouping
-            // still uses the raw column, so null and explicit regional codes come back as separate
-            // rows.
+            // A movement without an ISO code is reported and grouped under the regional currency.
             query.AppendLine("          , ISNULL(CM_CURRENCY_ISO_CODE, @pRegionalIsoCode) CM_CURRENCY_ISO_CODE ");
             query.AppendLine("          , SUM(CM_ADD_AMOUNT - CM_SUB_AMOUNT) AMOUNT                            ");
             query.AppendLine("     FROM   CASHIER_MOVEMENTS  WITH (INDEX (IX_cm_session_id))                   ");
@@ -104,7 +102,7 @@ namespace Bralavia.Alarms.Application.DataAccessLayer.Daos
             query.AppendLine("                        @pGamingTableGameNetwinClose)                            ");
             query.AppendLine("      AND   CM_CAGE_CURRENCY_TYPE NOT IN (@pColorChips)                          ");
             query.AppendLine(" GROUP BY   CM_CAGE_CURRENCY_TYPE                                                ");
-            query.AppendLine("          , CM_CURRENCY_ISO_CODE                                                 ");
+            query.AppendLine("          , ISNULL(CM_CURRENCY_ISO_CODE, @pRegionalIsoCode)                      ");
 
             IDictionary<string, object> parameters = new Dictionary<string, object>
             {

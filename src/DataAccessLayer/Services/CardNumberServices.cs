@@ -25,10 +25,10 @@ namespace Bralavia.Alarms.Application.DataAccessLayer.Services
         public ResponseDto<string> TrackDataToExternal(string trackData, int cardsType)
         {
             string result = string.Empty;
-            // The conversion's own return value is ignored, so the response is always OK; the
-            // result may stay empty.
-            CardNumber.TrackDataToExternal(out result, trackData, cardsType);
-            return _responseManager.ResultOK(result);
+            // Track data that cannot be converted gives a failed response.
+            return CardNumber.TrackDataToExternal(out result, trackData, cardsType)
+                ? _responseManager.ResultOK(result)
+                : _responseManager.ResultKO<string>("CardNumberServices.TrackDataToExternal -> 'track data could not be converted'");
         }
     }
 }

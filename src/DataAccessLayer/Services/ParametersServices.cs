@@ -61,6 +61,14 @@ namespace Bralavia.Alarms.Application.DataAccessLayer.Services
             }
         }
 
+        public Int32 AlarmsPayoutPeriodUnderStudyValue
+        {
+            get
+            {
+                return GeneralParam.GetInt32(GROUPKEYALARMS, "Payout.PeriodUnderStudy.Value", 0);
+            }
+        }
+
         public Int32 AlarmsCounterfeitPeriodUnderStudyValue
         {
             get

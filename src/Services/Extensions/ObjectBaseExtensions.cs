@@ -25,8 +25,8 @@ namespace Bralavia.Alarms.Application.Services.Extensions
         /// <returns></returns>
         public static string ToStringList<T>(this IList<T> data) where T : class, new()
         {
-            // Builds a bracketed list of ToJson results, each followed by a comma; the trailing
-            // comma is kept, so two items give "[{...},{...},]".
+            // Builds a bracketed list of ToJson results separated by commas, so two items give
+            // "[{...},{...}]".
             var stringValue = new StringBuilder();
             stringValue.Append("[");
 
@@ -35,10 +35,16 @@ namespace Bralavia.Alarms.Application.Services.Extensions
             {
                 foreach (var item in data)
                 {
-                    // ChangeType back to T leaves the item's type unchanged; a null item throws
-                    // from the cast or from property reads in ToJson.
-                    stringValue.Append(ToJson((T)Convert.ChangeType(item, typeof(T))));
+                    // An item of a subclass is written with the properties of T; a null item is
+                    // written as null.
+                    stringValue.Append(item == null ? "null" : ToJson(item));
                     stringValue.Append(",");
+                }
+
+                // Drops the comma after the last item; an empty list stays "[]".
+                if (stringValue.Length > 1)
+                {
+                    stringValue.Remove(stringValue.Length - 1, 1);
                 }
             }
 

@@ -12,6 +12,8 @@ namespace Bralavia.Alarms.Application.DataAccessLayer.Services.Interfaces
 
         Int32 AlarmsPayoutPeriodUnderStudyUnit { get; }
 
+        Int32 AlarmsPayoutPeriodUnderStudyValue { get; }
+
         Int32 AlarmsCounterfeitPeriodUnderStudyValue { get; }
 
         Decimal PlayerTrackingTerminalDefaultPayout { get; }

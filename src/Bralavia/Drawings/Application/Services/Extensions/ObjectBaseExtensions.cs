@@ -24,10 +24,16 @@ namespace Bralavia.Drawings.Application.Services.Extensions
             {
                 foreach (var itemData in data)
                 {
-                    // Items are appended with a trailing comma each, so two items give
-                    // "[{...},{...},]".
-                    result.Append(ToJson(Convert.ChangeType(itemData, typeof(T)) as T));
+                    // Items are separated by commas, so two items give "[{...},{...}]". An item of a
+                    // subclass is written with the properties of T; a null item is written as null.
+                    result.Append(itemData == null ? "null" : ToJson(itemData));
                     result.Append(",");
+                }
+
+                // Removes the comma after the last item; an empty list stays "[]".
+                if (result.Length > 1)
+                {
+                    result.Remove(result.Length - 1, 1);
                 }
             }
 
