@@ -7,6 +7,10 @@ if ! command -v pg_ctlcluster >/dev/null || [ ! -d /etc/postgresql/15/main ]; th
     apt-get update
     apt-get install -y postgresql
 fi
-pg_ctlcluster 15 main start 2>/dev/null || pg_ctlcluster 15 main status >/dev/null
+if ! pg_ctlcluster 15 main status >/dev/null 2>&1; then
+    # A socket lock left by a server that was not shut down names a process id that may be in use again.
+    rm -f /var/run/postgresql/.s.PGSQL.*.lock
+    pg_ctlcluster 15 main start
+fi
 su postgres -c "psql -q -c \"ALTER USER postgres PASSWORD 'postgres'\""
 dotnet test Bralavia.Alarms.slnx
