@@ -145,7 +145,7 @@ namespace Bralavia.Alarms.Application.BusinessLayer.CustomAlarms
             break;
           // Alarma de Ganación en una máquina
           case CustomAlarmsTypes.WON:
-            if (_managerServices.ParametersServices.AlarmsWornEnabled)
+            if (_managerServices.ParametersServices.AlarmsWonEnabled)
             {
               var wonDto = _customAlarmsBusinessLogicMappers.WonsMapper.Map(_customAlarmsDao.GetWonAlarm(customAlarmDto.TerminalId, transaction));
               if (wonDto != null)

@@ -300,10 +300,7 @@ namespace Bralavia.Alarms.Application.DataAccessLayer.Services
             }
         }
 
-        /// <summary>
-        /// Reads the Won.Enabled setting despite the property's spelling.
-        /// </summary>
-        public bool AlarmsWornEnabled
+        public bool AlarmsWonEnabled
         {
             get
             {

@@ -64,7 +64,7 @@ namespace Bralavia.Alarms.Application.DataAccessLayer.Services.Interfaces
 
         Int32 AlarmsPlayedLimitLogicalOperator { get; }
 
-        bool AlarmsWornEnabled { get; }
+        bool AlarmsWonEnabled { get; }
 
         Int32 AlarmsWonLimitQuantity { get; }
 
