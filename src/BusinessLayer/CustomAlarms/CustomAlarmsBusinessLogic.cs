@@ -84,11 +84,11 @@ namespace Bralavia.Alarms.Application.BusinessLayer.CustomAlarms
               var jackpotAlarmDto = _customAlarmsBusinessLogicMappers.JackpotsMapper.Map(_customAlarmsDao.GetJackpotAlarm(customAlarmDto.TerminalId, transaction));
               if (jackpotAlarmDto != null)
               {
-                AlarmDto alarmlDto = ConditionalRegisterTypeJackpot(jackpotAlarmDto);
-                if (alarmlDto != null && alarmlDto.NewFlagStatus)
+                AlarmDto alarmDto = ConditionalRegisterTypeJackpot(jackpotAlarmDto);
+                if (alarmDto != null && alarmDto.NewFlagStatus)
                 {
-                  alarmlDto.TerminalId = customAlarmDto.TerminalId;
-                  result = SetStatusBitmaskAndInsertAlarm(alarmlDto, registerFunction, createPlayerNotificationAction, terminalStatusdbSetValuesFunction, transaction);
+                  alarmDto.TerminalId = customAlarmDto.TerminalId;
+                  result = SetStatusBitmaskAndInsertAlarm(alarmDto, registerFunction, createPlayerNotificationAction, terminalStatusdbSetValuesFunction, transaction);
                 }
               }
             }
@@ -100,11 +100,11 @@ namespace Bralavia.Alarms.Application.BusinessLayer.CustomAlarms
               var canceledCreditDto = _customAlarmsBusinessLogicMappers.CanceledCreditsMapper.Map(_customAlarmsDao.GetCanceledCredit(customAlarmDto.TerminalId, transaction));
               if (canceledCreditDto != null)
               {
-                AlarmDto alarmlDto = ConditionalRegisterTypeCanceledCredit(canceledCreditDto);
-                if (alarmlDto != null && alarmlDto.NewFlagStatus)
+                AlarmDto alarmDto = ConditionalRegisterTypeCanceledCredit(canceledCreditDto);
+                if (alarmDto != null && alarmDto.NewFlagStatus)
                 {
-                  alarmlDto.TerminalId = customAlarmDto.TerminalId;
-                  result = SetStatusBitmaskAndInsertAlarm(alarmlDto, registerFunction, createPlayerNotificationAction, terminalStatusdbSetValuesFunction, transaction);
+                  alarmDto.TerminalId = customAlarmDto.TerminalId;
+                  result = SetStatusBitmaskAndInsertAlarm(alarmDto, registerFunction, createPlayerNotificationAction, terminalStatusdbSetValuesFunction, transaction);
                 }
               }
             }
@@ -116,13 +116,13 @@ namespace Bralavia.Alarms.Application.BusinessLayer.CustomAlarms
               var counterfeitDto = _customAlarmsBusinessLogicMappers.CounterFeitsMapper.Map(_customAlarmsDao.GetCounterFeitAlarm(customAlarmDto.TerminalId, transaction));
               if (counterfeitDto != null)
               {
-                AlarmDto alarmlDto = ConditionalRegisterTypeCounterFeit(counterfeitDto);
+                AlarmDto alarmDto = ConditionalRegisterTypeCounterFeit(counterfeitDto);
                 // The builder never returns null, so no null check is needed before reading
                 // NewFlagStatus.
-                if (alarmlDto.NewFlagStatus)
+                if (alarmDto.NewFlagStatus)
                 {
-                  alarmlDto.TerminalId = customAlarmDto.TerminalId;
-                  result = SetStatusBitmaskAndInsertAlarm(alarmlDto, registerFunction, createPlayerNotificationAction, terminalStatusdbSetValuesFunction, transaction);
+                  alarmDto.TerminalId = customAlarmDto.TerminalId;
+                  result = SetStatusBitmaskAndInsertAlarm(alarmDto, registerFunction, createPlayerNotificationAction, terminalStatusdbSetValuesFunction, transaction);
                 }
               }
             }
@@ -134,11 +134,11 @@ namespace Bralavia.Alarms.Application.BusinessLayer.CustomAlarms
               var playedDto = _customAlarmsBusinessLogicMappers.PlayedsMapper.Map(_customAlarmsDao.GetPlayedAlarm(customAlarmDto.TerminalId, transaction));
               if (playedDto != null)
               {
-                AlarmDto alarmlDto = ConditionalRegisterTypePlayed(playedDto);
-                if (alarmlDto.NewFlagStatus)
+                AlarmDto alarmDto = ConditionalRegisterTypePlayed(playedDto);
+                if (alarmDto.NewFlagStatus)
                 {
-                  alarmlDto.TerminalId = customAlarmDto.TerminalId;
-                  result = SetStatusBitmaskAndInsertAlarm(alarmlDto, registerFunction, createPlayerNotificationAction, terminalStatusdbSetValuesFunction, transaction);
+                  alarmDto.TerminalId = customAlarmDto.TerminalId;
+                  result = SetStatusBitmaskAndInsertAlarm(alarmDto, registerFunction, createPlayerNotificationAction, terminalStatusdbSetValuesFunction, transaction);
                 }
               }
             }
@@ -150,11 +150,11 @@ namespace Bralavia.Alarms.Application.BusinessLayer.CustomAlarms
               var wonDto = _customAlarmsBusinessLogicMappers.WonsMapper.Map(_customAlarmsDao.GetWonAlarm(customAlarmDto.TerminalId, transaction));
               if (wonDto != null)
               {
-                AlarmDto alarmlDto = ConditionalRegisterTypeWon(wonDto);
-                if (alarmlDto != null && alarmlDto.NewFlagStatus)
+                AlarmDto alarmDto = ConditionalRegisterTypeWon(wonDto);
+                if (alarmDto != null && alarmDto.NewFlagStatus)
                 {
-                  alarmlDto.TerminalId = customAlarmDto.TerminalId;
-                  result = SetStatusBitmaskAndInsertAlarm(alarmlDto, registerFunction, createPlayerNotificationAction, terminalStatusdbSetValuesFunction, transaction);
+                  alarmDto.TerminalId = customAlarmDto.TerminalId;
+                  result = SetStatusBitmaskAndInsertAlarm(alarmDto, registerFunction, createPlayerNotificationAction, terminalStatusdbSetValuesFunction, transaction);
                 }
               }
             }

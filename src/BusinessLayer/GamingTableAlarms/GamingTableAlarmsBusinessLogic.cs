@@ -153,11 +153,11 @@ namespace Bralavia.Alarms.Application.BusinessLayer.GamingTableAlarms
 
             try
             {
-                int? customerLastVisitMinutesAgo = _gamingTableAlarmsDao.GetMinutesFromLastChipsSale(accountId, transaction);
+                int? minutesFromLastChipsSale = _gamingTableAlarmsDao.GetMinutesFromLastChipsSale(accountId, transaction);
 
-                if (customerLastVisitMinutesAgo.HasValue)
+                if (minutesFromLastChipsSale.HasValue)
                 {
-                    customerChipsPurchasesOutDto.MinutesFromLastChipsSale = customerLastVisitMinutesAgo.Value;
+                    customerChipsPurchasesOutDto.MinutesFromLastChipsSale = minutesFromLastChipsSale.Value;
                 }
 
                 // Derived from the sentinel, so a real gap of exactly Int32.MaxValue minutes would

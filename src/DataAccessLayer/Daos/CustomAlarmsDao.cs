@@ -21,18 +21,18 @@ namespace Bralavia.Alarms.Application.DataAccessLayer.Daos
     private const string ParameterInterval = "@pInterval";
 
     private readonly IExtendedLogger _logger;
-    private readonly IParametersServices _paramatersServices;
+    private readonly IParametersServices _parametersServices;
     private readonly IMiscDatabaseService _miscDatabaseService;
     private readonly IResourceServices _resourceServices;
 
     public CustomAlarmsDao(
       IExtendedLogger logger, 
-      IParametersServices paramatersServices,
+      IParametersServices parametersServices,
       IMiscDatabaseService miscDatabaseService,
       IResourceServices resourceServices)
     {
       _logger = logger;
-      _paramatersServices = paramatersServices;
+      _parametersServices = parametersServices;
       _miscDatabaseService = miscDatabaseService;
       _resourceServices = resourceServices;
     }
@@ -51,8 +51,8 @@ namespace Bralavia.Alarms.Application.DataAccessLayer.Daos
         {
           throw new Exception("CustomAlarmsDao.GetPayoutAlarm -> 'transaction is null' ");
         }
-        var payouUnit = _paramatersServices.AlarmsPayoutPeriodUnderStudyUnit;
-        var payoutValue = _paramatersServices.AlarmsPayoutPeriodUnderStudyValue;
+        var payoutUnit = _parametersServices.AlarmsPayoutPeriodUnderStudyUnit;
+        var payoutValue = _parametersServices.AlarmsPayoutPeriodUnderStudyValue;
 
         StringBuilder sql = new StringBuilder();
         sql.AppendLine("     SELECT   ISNULL(TS_PLAYED_WON_FLAGS,0) AS PLAYED_WON_FLAGS                        ");
@@ -83,14 +83,14 @@ namespace Bralavia.Alarms.Application.DataAccessLayer.Daos
         sql.AppendLine("          GROUP BY   TSMH_TERMINAL_ID                                                  ");
         sql.AppendLine("          ) AS A3 ON A3.TERMINAL_ID = TE_TERMINAL_ID                                   ");
         sql.AppendLine("   GROUP BY TS_PLAYED_WON_FLAGS, TE_NAME, TE_PROVIDER_ID, TS_TERMINAL_ID               ");
-        sql.Replace("UNIT", _resourceServices.GetPeriodUnitString(payouUnit));
+        sql.Replace("UNIT", _resourceServices.GetPeriodUnitString(payoutUnit));
 
         // The query returns one row per terminal in TERMINALS; only the requested terminal's row
         // is kept below.
         var parameters = new Dictionary<string, object>()
         {
           { ParameterTerminalId, terminalId},
-          { "@pGPPayOut",_paramatersServices.PlayerTrackingTerminalDefaultPayout},
+          { "@pGPPayOut",_parametersServices.PlayerTrackingTerminalDefaultPayout},
           { "@pTsmhType", 1 },
           { ParameterInterval, payoutValue }
         };
@@ -140,9 +140,9 @@ namespace Bralavia.Alarms.Application.DataAccessLayer.Daos
         {
           throw new Exception("CustomAlarmsDao.GetJackpotAlarm -> 'transaction is null' ");
         }
-        var jackpotPeriodUnderStudyUnit = _paramatersServices.AlarmsJackpotPeriodUnderStudyUnit;
+        var jackpotPeriodUnderStudyUnit = _parametersServices.AlarmsJackpotPeriodUnderStudyUnit;
 
-        var jackpotValue = _paramatersServices.AlarmsJackpotPeriodUnderStudyValue;
+        var jackpotValue = _parametersServices.AlarmsJackpotPeriodUnderStudyValue;
 
         StringBuilder sql = new StringBuilder();
         sql.AppendLine("     SELECT   ISNULL(TS_JACKPOT_FLAGS,0) AS JACKPOT_FLAGS                ");
@@ -212,9 +212,9 @@ namespace Bralavia.Alarms.Application.DataAccessLayer.Daos
           throw new Exception("CustomAlarmsDao.GetCanceledCredit -> 'transaction is null' ");
         }
 
-        var canceledCreditPeriodUnderStudyUnit = _paramatersServices.AlarmsCanceledCreditPeriodUnderStudyUnit;
+        var canceledCreditPeriodUnderStudyUnit = _parametersServices.AlarmsCanceledCreditPeriodUnderStudyUnit;
 
-        var canceledCreditValue = _paramatersServices.AlarmsCanceledCreditPeriodUnderStudyValue;
+        var canceledCreditValue = _parametersServices.AlarmsCanceledCreditPeriodUnderStudyValue;
 
         StringBuilder sql = new StringBuilder();
         sql.AppendLine("     SELECT   ISNULL(TS_JACKPOT_FLAGS,0) AS JACKPOT_FLAGS            ");
@@ -279,9 +279,9 @@ namespace Bralavia.Alarms.Application.DataAccessLayer.Daos
           throw new Exception("CustomAlarmsDao.GetCounterFeitAlarm -> 'transaction is null' ");
         }
 
-        var counterFeitePeriodUnderStudyUnit = _paramatersServices.AlarmsCounterfeitPeriodUnderStudyUnit;
+        var counterFeitPeriodUnderStudyUnit = _parametersServices.AlarmsCounterfeitPeriodUnderStudyUnit;
 
-        var counterFeitValue = _paramatersServices.AlarmsCounterfeitPeriodUnderStudyValue;
+        var counterFeitValue = _parametersServices.AlarmsCounterfeitPeriodUnderStudyValue;
 
         StringBuilder sql = new StringBuilder();
         sql.AppendLine("     SELECT   ISNULL(TS_BILL_FLAGS,0) AS BILL_FLAGS                                  ");
@@ -304,7 +304,7 @@ namespace Bralavia.Alarms.Application.DataAccessLayer.Daos
         sql.AppendLine("          GROUP BY   AL_SOURCE_ID                                                    ");
         sql.AppendLine("          ) AS A1 ON A1.TERMINAL_ID = TE_TERMINAL_ID                                 ");
         sql.AppendLine("      WHERE   TE_TERMINAL_ID = @pTerminalId                                          ");
-        sql.Replace("UNIT", _resourceServices.GetPeriodUnitString(counterFeitePeriodUnderStudyUnit));
+        sql.Replace("UNIT", _resourceServices.GetPeriodUnitString(counterFeitPeriodUnderStudyUnit));
         using (SqlCommand cmd = new SqlCommand(sql.ToString(), (SqlConnection)transaction.Connection, (SqlTransaction)transaction))
         {
           cmd.Parameters.Add(ParameterTerminalId, System.Data.SqlDbType.Int).Value = terminalId;
@@ -350,9 +350,9 @@ namespace Bralavia.Alarms.Application.DataAccessLayer.Daos
           throw new Exception("CustomAlarmsDao.GetPlayedAlarm -> 'transaction is null' ");
         }
 
-        var playedPeriodUnderStudyUnit = _paramatersServices.AlarmsPlayedWonPeriodUnderStudyUnit;
+        var playedPeriodUnderStudyUnit = _parametersServices.AlarmsPlayedWonPeriodUnderStudyUnit;
 
-        var playedValue = _paramatersServices.AlarmsPlayedWonPeriodUnderStudyValue;
+        var playedValue = _parametersServices.AlarmsPlayedWonPeriodUnderStudyValue;
 
         StringBuilder sql = new StringBuilder();
         sql.AppendLine("     SELECT   ISNULL(TS_PLAYED_WON_FLAGS,0) AS PLAYED_WON_FLAGS ");
@@ -414,8 +414,8 @@ namespace Bralavia.Alarms.Application.DataAccessLayer.Daos
           throw new Exception("CustomAlarmsDao.GetWonAlarm -> 'transaction is null' ");
         }
 
-        var wonPeriodUnderStudyUnit = _paramatersServices.AlarmsPlayedWonPeriodUnderStudyUnit;
-        var wonValue = _paramatersServices.AlarmsPlayedWonPeriodUnderStudyValue;
+        var wonPeriodUnderStudyUnit = _parametersServices.AlarmsPlayedWonPeriodUnderStudyUnit;
+        var wonValue = _parametersServices.AlarmsPlayedWonPeriodUnderStudyValue;
 
         StringBuilder sql = new StringBuilder();
         sql.AppendLine("     SELECT   ISNULL(TS_PLAYED_WON_FLAGS,0) AS PLAYED_WON_FLAGS ");

@@ -67,13 +67,13 @@ namespace Bralavia.Alarms.Application.Services.Extensions
             stringValue.Append("{");
 
             PropertyInfo[] properties = typeof(T).GetProperties();
-            foreach (PropertyInfo objectValue in properties)
+            foreach (PropertyInfo property in properties)
             {
-                var content = objectValue.GetValue(objectToJson, null);
+                var content = property.GetValue(objectToJson, null);
                 // Null properties are skipped entirely, so an object with all nulls gives "{}".
                 if (content != null)
                 {
-                    stringValue.Append(string.Format("{0} : '{1}', ", objectValue.Name, content));
+                    stringValue.Append(string.Format("{0} : '{1}', ", property.Name, content));
                 }
             }
 
