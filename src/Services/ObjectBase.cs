@@ -13,7 +13,7 @@ namespace Bralavia.Alarms.Application.Services
     /// </summary>
     public abstract class ObjectBase<T> : IObjectBase
     {
-        private const int NUMBER_TWO = 2;
+        private const int SEPARATOR_LENGTH = 2;
 
         public override string ToString()
         {
@@ -66,7 +66,7 @@ namespace Bralavia.Alarms.Application.Services
             // present, so nothing is removed and "{}" results.
             if (stringBuilder.Length > 1)
             {
-                stringBuilder.Remove(stringBuilder.Length - NUMBER_TWO, NUMBER_TWO);
+                stringBuilder.Remove(stringBuilder.Length - SEPARATOR_LENGTH, SEPARATOR_LENGTH);
             }
             stringBuilder.Append("}");
             return stringBuilder.ToString();

@@ -13,9 +13,9 @@ namespace Bralavia.Alarms.Application.Services.Extensions
     public static class ObjectBaseExtensions
     {
         /// <summary>
-        /// NUMBER TWO
+        /// Length of the ", " separator
         /// </summary>
-        private const int NUMBER_TWO = 2;
+        private const int SEPARATOR_LENGTH = 2;
 
         /// <summary>
         /// To String List
@@ -82,7 +82,7 @@ namespace Bralavia.Alarms.Application.Services.Extensions
             // removed.
             if (stringValue.Length > 1)
             {
-                stringValue.Remove(stringValue.Length - NUMBER_TWO, NUMBER_TWO);
+                stringValue.Remove(stringValue.Length - SEPARATOR_LENGTH, SEPARATOR_LENGTH);
             }
 
             stringValue.Append("}");
@@ -112,7 +112,7 @@ namespace Bralavia.Alarms.Application.Services.Extensions
                 // Only true once an item was appended, so an empty list gives "[]".
                 if (stringValue.Length > 1)
                 {
-                    stringValue.Remove(stringValue.Length - 2, 2);
+                    stringValue.Remove(stringValue.Length - SEPARATOR_LENGTH, SEPARATOR_LENGTH);
                 }
             }
 

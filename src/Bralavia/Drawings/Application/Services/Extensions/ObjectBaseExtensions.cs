@@ -13,7 +13,7 @@ namespace Bralavia.Drawings.Application.Services.Extensions
     /// </summary>
     public static class ObjectBaseExtensions
     {
-        const Int32 NUMBER_TWO = 2;
+        const Int32 SEPARATOR_LENGTH = 2;
 
         public static String ToJson<T>(this IList<T> data) where T : class,new()
         {
@@ -63,7 +63,7 @@ namespace Bralavia.Drawings.Application.Services.Extensions
             // present, giving "{}".
             if (result.Length > 1)
             {
-                result.Remove(result.Length - NUMBER_TWO, NUMBER_TWO);
+                result.Remove(result.Length - SEPARATOR_LENGTH, SEPARATOR_LENGTH);
             }
             result.Append("}");
 
@@ -87,7 +87,7 @@ namespace Bralavia.Drawings.Application.Services.Extensions
                 // Removes the trailing ", "; an empty list stays "[]".
                 if (result.Length > 1)
                 {
-                    result.Remove(result.Length - NUMBER_TWO, NUMBER_TWO);
+                    result.Remove(result.Length - SEPARATOR_LENGTH, SEPARATOR_LENGTH);
                 }
             }
             result.Append("]");
