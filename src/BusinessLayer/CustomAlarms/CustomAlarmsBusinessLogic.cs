@@ -201,7 +201,7 @@ namespace Bralavia.Alarms.Application.BusinessLayer.CustomAlarms
         // A null input is thrown, logged by the catch below and returns the empty list.
         if (customersPlayingDto == null)
         {
-          throw new Exception(string.Format("customersPlayingDto == null"));
+          throw new Exception("customersPlayingDto == null");
         }
 
         // With both limits at 0 or below nothing can qualify, so an empty list is returned.
@@ -442,7 +442,7 @@ namespace Bralavia.Alarms.Application.BusinessLayer.CustomAlarms
           {
             // A null parameter array becomes one empty element, so the [0] check below cannot go
             // out of range. It also selects the plain, unformatted string.
-            alarmDto.AlarmMessageParam = alarmDto?.AlarmMessageParam == null
+            alarmDto.AlarmMessageParam = alarmDto.AlarmMessageParam == null
               ? new[] { "" }
               : alarmDto.AlarmMessageParam;
             providerTerminalName = _managerServices.MiscDatabaseService
@@ -941,18 +941,17 @@ namespace Bralavia.Alarms.Application.BusinessLayer.CustomAlarms
       {
         // Si el operador lógico es cero (0) = alarma si cantidad o monto, el que ocurra primero
         case 0:
-          // The period value is cast to int to match the helper's parameter.
-          PlayedLogicalOperatorEqualZero(amountLimit, quantityLimit, periodUnit, (int)periodValue, dto);
+          PlayedLogicalOperatorEqualZero(amountLimit, quantityLimit, periodUnit, periodValue, dto);
           break;
 
         // Si el operador lógico es uno (1) = alarma cuando ocurran los dos eventos: cantidad y monto
         case 1:
-          PlayedLogicalOperatorEqualOne(amountLimit, quantityLimit, periodUnit, (int)periodValue, dto);
+          PlayedLogicalOperatorEqualOne(amountLimit, quantityLimit, periodUnit, periodValue, dto);
           break;
 
         // Si el operador lógico es dos (2) = alarma si monto, si se jugado en un periodo, ambos
         case 2:
-          PlayedLogicalOperatorEqualTwo(amountLimit, quantityLimit, periodUnit, (int)periodValue, dto);
+          PlayedLogicalOperatorEqualTwo(amountLimit, quantityLimit, periodUnit, periodValue, dto);
           break;
 
         default:
@@ -1102,7 +1101,7 @@ namespace Bralavia.Alarms.Application.BusinessLayer.CustomAlarms
       var periodValue = _managerServices.ParametersServices.AlarmsPlayedWonPeriodUnderStudyValue;
       var periodUnit = _managerServices.ParametersServices.AlarmsPlayedWonPeriodUnderStudyUnit;
       quantityLimit = _managerServices.ParametersServices.AlarmsWonLimitQuantity;
-      amountLimit = (decimal)_managerServices.ParametersServices.AlarmsWonLimitAmount;
+      amountLimit = _managerServices.ParametersServices.AlarmsWonLimitAmount;
 
       var logicalOperator = _managerServices.ParametersServices.AlarmsWonLimitLogicalOperator;
       switch (logicalOperator)
@@ -1150,7 +1149,7 @@ namespace Bralavia.Alarms.Application.BusinessLayer.CustomAlarms
       if (amountLimit == 0)
       {
         // Los Won superan el límite?
-        if ((decimal)dto.WonQuantity >= quantityLimit || quantityLimit == 1)
+        if (dto.WonQuantity >= quantityLimit || quantityLimit == 1)
         {
           // Alarma: Cantidad en periodo superado. Mensaje : STR_CUSTOM_ALARMS_WON_COUNT
           dto.CreateAlarm = true;
@@ -1186,7 +1185,7 @@ namespace Bralavia.Alarms.Application.BusinessLayer.CustomAlarms
     private void WonLogicalOperatorEqualOne(decimal amountLimit, decimal quantityLimit, int periodValue, int periodUnit, WonAlarmDto dto)
     {
       // Los Won superan el límite?
-      if ((decimal)dto.WonQuantity >= quantityLimit || quantityLimit == 1)
+      if (dto.WonQuantity >= quantityLimit || quantityLimit == 1)
       {
         // El monto total de won supera el límite?
         if (dto.WonAmount > amountLimit)
@@ -1213,7 +1212,7 @@ namespace Bralavia.Alarms.Application.BusinessLayer.CustomAlarms
     private void WonLogicalOperatorEqualTwo(decimal amountLimit, decimal quantityLimit, int periodValue, int periodUnit, WonAlarmDto dto)
     {
       // Los Won superan el límite?
-      if ((decimal)dto.WonQuantity >= quantityLimit || quantityLimit == 1)
+      if (dto.WonQuantity >= quantityLimit || quantityLimit == 1)
       {
         // Alarma por que la cantidad se ha pasado.
         dto.CreateAlarm = true;

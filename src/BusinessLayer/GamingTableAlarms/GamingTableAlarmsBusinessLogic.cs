@@ -20,7 +20,7 @@ namespace Bralavia.Alarms.Application.BusinessLayer.GamingTableAlarms
     /// </summary>
     public class GamingTableAlarmsBusinessLogic : IGamingTableAlarmsBusinessLogic
     {
-        private readonly Bralavia.Logger.IExtendedLogger _logger;
+        private readonly IExtendedLogger _logger;
         private readonly IGamingTableAlarmsDao _gamingTableAlarmsDao;
         private readonly IParametersServices _parametersServices;
         private readonly IGamingTableAlarmsMapper _gamingTableAlarmsMapper;

@@ -104,13 +104,13 @@ namespace Bralavia.Alarms.Application.DataAccessLayer.Daos
           {
             PayoutAlarm a = new PayoutAlarm
             {
-              bill_flags = row[0] == DBNull.Value ? (int)0 : (int)row[0],
+              bill_flags = row[0] == DBNull.Value ? 0 : (int)row[0],
               terminal_name = row[1] == DBNull.Value ? "" : (string)row[1],
               provider_id = row[2] == DBNull.Value ? "" : (string)row[2],
-              payout_theorical = row[3] == DBNull.Value ? (decimal)0 : (decimal)row[3],
-              payout_played = row[4] == DBNull.Value ? (decimal)0 : (decimal)row[4],
-              payout_won = row[5] == DBNull.Value ? (decimal)0 : (decimal)row[5],
-              terminal_id = row[6] == DBNull.Value ? (int)0 : (int)row[6]
+              payout_theorical = row[3] == DBNull.Value ? 0 : (decimal)row[3],
+              payout_played = row[4] == DBNull.Value ? 0 : (decimal)row[4],
+              payout_won = row[5] == DBNull.Value ? 0 : (decimal)row[5],
+              terminal_id = row[6] == DBNull.Value ? 0 : (int)row[6]
             };
             if (a.terminal_id == terminalId)
             {

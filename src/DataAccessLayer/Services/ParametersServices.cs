@@ -125,7 +125,7 @@ namespace Bralavia.Alarms.Application.DataAccessLayer.Services
         {
             get
             {
-                return GeneralParam.GetInt32(GROUPKEYALARMS, "Jackpot.PeriodUnderStudy.Unit", 0, (int)TimeUnits.Unknown, (int)TimeUnits.Day); ;
+                return GeneralParam.GetInt32(GROUPKEYALARMS, "Jackpot.PeriodUnderStudy.Unit", 0, (int)TimeUnits.Unknown, (int)TimeUnits.Day);
             }
         }
 
@@ -230,7 +230,7 @@ namespace Bralavia.Alarms.Application.DataAccessLayer.Services
         {
             get
             {
-                return GeneralParam.GetInt32(GROUPKEYALARMS, "Counterfeit.PeriodUnderStudy.Unit", 0, (int)TimeUnits.Unknown, (int)TimeUnits.Day); ;
+                return GeneralParam.GetInt32(GROUPKEYALARMS, "Counterfeit.PeriodUnderStudy.Unit", 0, (int)TimeUnits.Unknown, (int)TimeUnits.Day);
             }
         }
 
