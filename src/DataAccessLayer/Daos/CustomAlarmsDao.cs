@@ -7,6 +7,7 @@ using Bralavia.Drawings.Application.DataAccessLayer.Daos;
 using Bralavia.Alarms.Application.DataAccessLayer.Interfaces;
 using Bralavia.Alarms.Application.DataAccessLayer.Model;
 using Bralavia.Alarms.Application.DataAccessLayer.Services.Interfaces;
+using Bralavia.Constants.Legacy;
 using Bralavia.Logger;
 
 namespace Bralavia.Alarms.Application.DataAccessLayer.Daos
@@ -308,7 +309,7 @@ namespace Bralavia.Alarms.Application.DataAccessLayer.Daos
         using (SqlCommand cmd = new SqlCommand(sql.ToString(), (SqlConnection)transaction.Connection, (SqlTransaction)transaction))
         {
           cmd.Parameters.Add(ParameterTerminalId, System.Data.SqlDbType.Int).Value = terminalId;
-          cmd.Parameters.Add("@pAlarmCode", System.Data.SqlDbType.Int).Value = 65580;
+          cmd.Parameters.Add("@pAlarmCode", System.Data.SqlDbType.Int).Value = (int)AlarmCode.CounterfeitBillInserted;
           cmd.Parameters.Add("@pAlarmSeverity", System.Data.SqlDbType.Int).Value = 1;
           cmd.Parameters.Add("@pAlarmSourceCode", System.Data.SqlDbType.Int).Value = 5;
           cmd.Parameters.Add(ParameterInterval, System.Data.SqlDbType.Int).Value = counterFeitValue;
@@ -486,7 +487,7 @@ namespace Bralavia.Alarms.Application.DataAccessLayer.Daos
       {
         { "@pTodayOpening", _miscDatabaseService.TodayOpening.AddDays(-1)},
         { "@pAccountId", accountId},
-        { "@pAlarmCode", 2097168}
+        { "@pAlarmCode", (int)AlarmCode.HighRollerPlayerInMachine}
       };
       DataSet dataSet = ExecuteAdapterFill(transaction, sql.ToString(), 0, CommandType.Text, parameters);
 
