@@ -429,7 +429,7 @@ namespace Bralavia.Alarms.Application.BusinessLayer.CustomAlarms
           }
 
           // The old status is read before the mask changes so the off-to-on edge can be detected.
-          oldFlagStatus = IsFlagActived(alarmDto.Flags, flagCustomAlarm);
+          oldFlagStatus = IsFlagActive(alarmDto.Flags, flagCustomAlarm);
           newBitmaskAlarm = UpdateBitmask(alarmDto.Flags, flagCustomAlarm, alarmDto.NewFlagStatus);
 
           // High-roller alarms ignore the flag transition and are registered unless
@@ -486,7 +486,7 @@ namespace Bralavia.Alarms.Application.BusinessLayer.CustomAlarms
           }
 
           // Se actualiza el bitmask
-          if ((oldFlagStatus && !IsFlagActived(newBitmaskAlarm, flagCustomAlarm)) || (!oldFlagStatus && newBitmaskAlarm != 0))
+          if ((oldFlagStatus && !IsFlagActive(newBitmaskAlarm, flagCustomAlarm)) || (!oldFlagStatus && newBitmaskAlarm != 0))
           {
             result = terminalStatusdbSetValuesFunction(alarmDto.AlarmType, alarmDto.TerminalId, newBitmaskAlarm, alarmId, transaction);
           }
@@ -508,12 +508,12 @@ namespace Bralavia.Alarms.Application.BusinessLayer.CustomAlarms
     #endregion
     #region Private
     /// <summary>
-    /// IsFlagActived
+    /// IsFlagActive
     /// </summary>
     /// <param name="currentBitmask"></param>
     /// <param name="flag"></param>
     /// <returns></returns>
-    private static bool IsFlagActived(int currentBitmask, int flag)
+    private static bool IsFlagActive(int currentBitmask, int flag)
     {
       // Every bit of flag must be set, not just one of them.
       return (currentBitmask & flag) == flag;
