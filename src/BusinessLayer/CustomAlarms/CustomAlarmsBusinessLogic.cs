@@ -25,13 +25,13 @@ namespace Bralavia.Alarms.Application.BusinessLayer.CustomAlarms
     #region constructor
     public CustomAlarmsBusinessLogic(
       ICustomAlarmsDao customAlarmsDao,
-      ICustomAlarmsBusinessLogicMappers managerMappers,
+      ICustomAlarmsBusinessLogicMappers customAlarmsBusinessLogicMappers,
       IManagerServices managerServices,
       IExtendedLogger logger
     )
     {
       _customAlarmsDao = customAlarmsDao;
-      _customAlarmsBusinessLogicMappers = managerMappers;
+      _customAlarmsBusinessLogicMappers = customAlarmsBusinessLogicMappers;
       _managerServices = managerServices;
       _logger = logger;
     }
